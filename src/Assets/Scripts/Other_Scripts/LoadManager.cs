@@ -1,0 +1,45 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using TMPro;
+
+public class LoadManager : MonoBehaviour
+{
+    Animator anim;
+    public TMP_Text Loading;
+    void Start()
+    {
+        anim = GetComponent<Animator>();
+        StartCoroutine(LoadGame());
+        StartCoroutine(ModifyText());
+    }
+
+    public IEnumerator LoadGame(){
+        float spinSpeed = Random.Range(1.7f, 2.2f);
+        anim.speed = spinSpeed;
+        yield return new WaitForSeconds(3 - spinSpeed);
+        SceneManager.LoadScene("Battle1", LoadSceneMode.Single);
+    }
+    public IEnumerator ModifyText(){
+        yield return new WaitForSeconds(0.25f);
+        Loading.SetText("Loading..");
+        yield return new WaitForSeconds(0.25f);
+        Loading.SetText("Loading...");
+        yield return new WaitForSeconds(0.25f);
+        Loading.SetText("Loading.");
+        yield return new WaitForSeconds(0.25f);
+        Loading.SetText("Loading..");
+        yield return new WaitForSeconds(0.25f);
+        Loading.SetText("Loading...");
+        yield return new WaitForSeconds(0.25f);
+        Loading.SetText("Loading.");
+        yield return new WaitForSeconds(0.25f);
+        Loading.SetText("Loading..");
+        yield return new WaitForSeconds(0.25f);
+        Loading.SetText("Loading...");
+        yield return new WaitForSeconds(0.25f);
+
+    }
+
+}
