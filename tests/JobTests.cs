@@ -35,5 +35,25 @@ public class JobTests
         Assert.Equal("Battle1", Engine.scene);
         Assert.NotNull(GameObject.Find("Player"));
         Assert.Equal(71 + 1, Count("Barrel(Clone)") + Count("RareBarrel(Clone)")); // the map's and the first of Regenerate
+
+        // The PowerShot unlocked, then a second new game: no shot fires, no cell of the first map stays marked.
+        Movement.xpcount = 5;
+        Play("wait 0.1");
+        Movement.UpgradeCategory1 = 4;
+        Movement.UpgradeType1 = 1;
+        Play("wait 0.1", "click Upgrade1 Ugrade", "click Pause CloseGame", "wait 0.1");
+        Assert.Equal(1, AttackController.ShotLevel);
+        Assert.Equal("Start New Game", GameObject.Find("Menu").GetComponent<TMPro.TMP_Text>().text);
+        Play("click Menu ShowUpdateInfo");
+        Assert.NotNull(GameObject.Find("UpdateInfo"));
+        Play("click Menu ShowUpdateInfo", "click Menu StartGame");
+        Assert.Null(GameObject.Find("UpdateInfo"));
+        Assert.DoesNotContain(1, NdMapGenerator.Decorations.Cast<int>());
+        Play("wait 5");
+        Assert.Equal(0, Engine.objects.Count(obj => obj.name == "Shot(Clone)"));
+
+        Game.Start();
+        Play("click Menu ExitGame");
+        Assert.True(Game.quit);
     }
 }

@@ -42,6 +42,15 @@ public class MainButtons : MonoBehaviour
         AttackController.OrbitSpeed = 4f;
         AttackController.OrbitDistance = 1.8f;
         
+        AttackController.ShotLevel = 0;
+        AttackController.ShotDamage = 30;
+        AttackController.ShotAmount = 2;
+        AttackController.ShotCooldown = 8f;
+        AttackController.ShotSpeed = 22f;
+        
+        // Map
+        System.Array.Clear(NdMapGenerator.Decorations, 0, NdMapGenerator.Decorations.Length);
+        
         
         Movement.xpcount = 0;
         Movement.LevelCounter = 1;
