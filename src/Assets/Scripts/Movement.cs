@@ -303,10 +303,8 @@ public class Movement : MonoBehaviour
             + "hp/s\nMax Health: " + maxhealth + "hp\nCrit Chance : " + decimal.Round((decimal)critchance, 2) 
             + "%\nCrit Multiplier : " + decimal.Round((decimal)critmultiplier, 2) + "x\nDefence: " + defence, 2);
         XpDisplay.SetText("Xp: " + xpcount + "/" + LevelThreshold, true);
-        string LevelString = health.ToString();
-        HpDisplay.SetText(LevelString, true);
-        string LevelString2 = LevelCounter.ToString();
-        LevelDisplay.SetText(LevelString2, true);
+        HpDisplay.SetText(health.ToString(), true);
+        LevelDisplay.SetText(LevelCounter.ToString(), true);
         if (LevelCounter >= 100)
             LevelDisplay.fontSize = 20f;
     }
