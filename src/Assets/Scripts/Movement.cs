@@ -117,19 +117,19 @@ public class Movement : MonoBehaviour
 
     public static void Shuffle(int type)
     {
-        int RandomUgrade_CategoryType, RandomUpgrade_Type = 0;
+        int RandomUpgrade_CategoryType, RandomUpgrade_Type = 0;
 
         while (true)
         {
-            RandomUgrade_CategoryType = UnityEngine.Random.Range(1, 5);
+            RandomUpgrade_CategoryType = UnityEngine.Random.Range(1, 5);
             
-            if (RandomUgrade_CategoryType == 1)
+            if (RandomUpgrade_CategoryType == 1)
                 RandomUpgrade_Type = UnityEngine.Random.Range(1, 7);
             
-            else if (RandomUgrade_CategoryType == 2)
+            else if (RandomUpgrade_CategoryType == 2)
                 RandomUpgrade_Type = UnityEngine.Random.Range(1, 5);
                 
-            else if (RandomUgrade_CategoryType == 3)
+            else if (RandomUpgrade_CategoryType == 3)
             {
                 if (Upgrading.upg[3,1] == 0)
                     RandomUpgrade_Type = 1;
@@ -137,7 +137,7 @@ public class Movement : MonoBehaviour
                     RandomUpgrade_Type = UnityEngine.Random.Range(2,6);
             }
 
-            else if (RandomUgrade_CategoryType == 4)
+            else if (RandomUpgrade_CategoryType == 4)
             {
                 if (Upgrading.upg[4,1] == 0)
                     RandomUpgrade_Type = 1;
@@ -145,7 +145,7 @@ public class Movement : MonoBehaviour
                     RandomUpgrade_Type = UnityEngine.Random.Range(2,6);
             }
 
-            if (RandomUgrade_CategoryType == 1)
+            if (RandomUpgrade_CategoryType == 1)
             {
                 if (RandomUpgrade_Type == 4) 
                     if (Upgrading.upg[1,4] >= 9)
@@ -162,7 +162,7 @@ public class Movement : MonoBehaviour
                 break;
             }
 
-            else if (RandomUgrade_CategoryType == 2)
+            else if (RandomUpgrade_CategoryType == 2)
             {
                 if (RandomUpgrade_Type == 1) 
                     if (Upgrading.upg[2,1] >= 5)
@@ -183,7 +183,7 @@ public class Movement : MonoBehaviour
                 break;
             }
             
-            else if (RandomUgrade_CategoryType == 3)
+            else if (RandomUpgrade_CategoryType == 3)
             {    
                 if (RandomUpgrade_Type == 1) 
                     if (Upgrading.upg[3,1] >= 1)
@@ -208,7 +208,7 @@ public class Movement : MonoBehaviour
                 break;
             }
             
-            else if (RandomUgrade_CategoryType == 4)
+            else if (RandomUpgrade_CategoryType == 4)
             {      
                 if (RandomUpgrade_Type == 1) 
                     if (Upgrading.upg[4,1] >= 1)
@@ -236,19 +236,19 @@ public class Movement : MonoBehaviour
 
         if (type == 1)
         {
-            UpgradeCategory1 = RandomUgrade_CategoryType;
+            UpgradeCategory1 = RandomUpgrade_CategoryType;
             UpgradeType1 = RandomUpgrade_Type;
         }
 
         else if (type == 2)
         {
-            UpgradeCategory2 = RandomUgrade_CategoryType;
+            UpgradeCategory2 = RandomUpgrade_CategoryType;
             UpgradeType2 = RandomUpgrade_Type;
         }
 
         else if (type == 3)
         {
-            UpgradeCategory3 = RandomUgrade_CategoryType;
+            UpgradeCategory3 = RandomUpgrade_CategoryType;
             UpgradeType3 = RandomUpgrade_Type;
         }
     }
