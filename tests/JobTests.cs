@@ -72,7 +72,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_NewGameSetsEverythingBackAndReachesTheMap()
+    public void NewGameSetsEverythingBackAndReachesTheMap()
     {
         Game.Start();
         Movement.speed = 1;
@@ -109,7 +109,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_LoadingScreenSpinsWritesAndLoadsTheBattle()
+    public void LoadingScreenSpinsWritesAndLoadsTheBattle()
     {
         Game.Start();
         Play("click Menu StartGame", "wait 0.3");
@@ -125,7 +125,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_MapIsFilledOnFreeCellsAndGetsABarrelEvery20Seconds()
+    public void MapIsFilledOnFreeCellsAndGetsABarrelEvery20Seconds()
     {
         NewGame();
         var walls = Engine.objects.Where(obj => obj.name.EndsWith("wall(Clone)")).Select(obj => obj.transform.position).ToList();
@@ -150,7 +150,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_GroundLayoutsCoverTheMapsMiddle()
+    public void GroundLayoutsCoverTheMapsMiddle()
     {
         NewGame();
         var layouts = Engine.objects.Where(obj => obj.name.StartsWith("Layout") && obj.name.EndsWith("(Clone)")).Select(obj => obj.transform.position).ToList();
@@ -160,7 +160,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_PlayerWalksAtItsSpeedAndTheCameraFollowsWithinTheMap()
+    public void PlayerWalksAtItsSpeedAndTheCameraFollowsWithinTheMap()
     {
         NewGame();
         Vector3 start = Player;
@@ -176,7 +176,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_HudShowsHealthXpLevelFpsAndStats()
+    public void HudShowsHealthXpLevelFpsAndStats()
     {
         NewGame();
         Play("click Pause PauseGame"); // no regeneration while the HUD is read
@@ -195,7 +195,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_OrbCirclesThePlayerAndHitsABarrel()
+    public void OrbCirclesThePlayerAndHitsABarrel()
     {
         NewGame();
         Transform orb = GameObject.Find("Orb1").transform;
@@ -218,7 +218,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_BrokenBarrelsDropXpOrbsAndAreGone()
+    public void BrokenBarrelsDropXpOrbsAndAreGone()
     {
         NewGame();
         Movement.LevelCounter = 10;
@@ -239,7 +239,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_DaggersFlyInVolleysAndHitBarrels()
+    public void DaggersFlyInVolleysAndHitBarrels()
     {
         NewGame();
         Movement.critchance = 0;
@@ -265,7 +265,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_PowerShotsFlyOutAndHitBarrels()
+    public void PowerShotsFlyOutAndHitBarrels()
     {
         NewGame();
         Movement.critchance = 0;
@@ -289,7 +289,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_XpOrbsArePickedUpOrExpire()
+    public void XpOrbsArePickedUpOrExpire()
     {
         NewGame();
         GameObject.Find("Player").transform.position = new Vector3(300, 0, 0);
@@ -305,7 +305,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_ApplesHealUpToMaxHealth()
+    public void ApplesHealUpToMaxHealth()
     {
         NewGame();
         Movement.health = 50;
@@ -320,7 +320,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_HealthRegeneratesBelowMaxHealth()
+    public void HealthRegeneratesBelowMaxHealth()
     {
         NewGame();
         Movement.health = 50;
@@ -332,7 +332,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_LevelUpStopsTimeAndShowsThreeDifferentOffers()
+    public void LevelUpStopsTimeAndShowsThreeDifferentOffers()
     {
         NewGame();
         Movement.xpcount = 6;
@@ -346,7 +346,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_ChosenCardShowsAndAppliesItsOffer()
+    public void ChosenCardShowsAndAppliesItsOffer()
     {
         NewGame();
         Movement.xpcount = 5;
@@ -361,7 +361,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_AttackIconsAppearInTurnWithTheirCounts()
+    public void AttackIconsAppearInTurnWithTheirCounts()
     {
         NewGame();
         float orbs = GameObject.Find("OrbIcon").transform.position.x;
@@ -377,7 +377,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J17_PauseMenuStopsTimeShowsInfoAndCloses()
+    public void PauseMenuStopsTimeShowsInfoAndCloses()
     {
         NewGame();
         Assert.Contains("sound Select at volume 0.5", Screen("click Pause PauseGame"));
@@ -397,7 +397,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J18_DamageLessDefenceAndDeathBackToTheMenu()
+    public void DamageLessDefenceAndDeathBackToTheMenu()
     {
         NewGame();
         Movement.defence = 5;
@@ -410,7 +410,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J19_SoundIsASourceAtTheSpotGoneAfterItsClip()
+    public void SoundIsASourceAtTheSpotGoneAfterItsClip()
     {
         NewGame();
         Vector3 spot = Put(map => map.apple, 0.5f, 0).transform.position;
